@@ -77,15 +77,22 @@ namespace UnityEngine {
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++) {
 					var (a, b) = (boxes[i], boxes[j]);
-					var d = a.transform.position - b.transform.position;
-					var reach = (a.size + b.size) * 0.5f;
-					if (Math.Abs(d.x) >= reach.x || Math.Abs(d.y) >= reach.y || Math.Abs(d.z) >= reach.z) continue;
-					now.Add((a, b));
-					if (touching.Contains((a, b))) continue;
-					foreach (var m in a.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject });
-					foreach (var m in b.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = a.gameObject });
+					if (!Overlap(a, b)) continue;
+					if (!touching.Contains((a, b))) {
+						foreach (var m in a.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject });
+						foreach (var m in b.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = a.gameObject });
+					}
+					// A contact ends when either object is hidden, so showing it again starts a new one.
+					if (Overlap(a, b)) now.Add((a, b));
 				}
 			touching = now;
+		}
+
+		static bool Overlap(BoxCollider a, BoxCollider b) {
+			var d = a.transform.position - b.transform.position;
+			var reach = (a.size + b.size) * 0.5f;
+			return a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy
+				&& Math.Abs(d.x) < reach.x && Math.Abs(d.y) < reach.y && Math.Abs(d.z) < reach.z;
 		}
 	}
 
