@@ -411,6 +411,7 @@ public class GameTests : IDisposable {
 		File.Delete(prefs);
 		Host.Do("pause");
 		Assert.True(Saved("tops0_v0=" + distance));
+		File.Delete(prefs);
 		Host.Key("escape");
 		Assert.True(Application.quitting);
 		Launch();
