@@ -186,14 +186,15 @@ public static class Host {
 		g.activeSelf ? Enumerable.Range(0, g.transform.childCount).SelectMany(i => Shown(g.transform.GetChild(i).gameObject)).Prepend(g) : [];
 
 	public static void Look() {
-		foreach (var g in Shown(canvas).Where(g => g.GetComponent<ToonText>() != null)) {
+		var shown = Shown(canvas).ToList();
+		foreach (var g in shown.Where(g => g.GetComponent<ToonText>() != null)) {
 			var color = g.transform.GetChild(0).GetComponent<Text>().color;
 			var mark = color == Color.red ? " (red)" : color == Color.white ? "" : $" (#{(int)(color.r * 255):X2}{(int)(color.g * 255):X2}{(int)(color.b * 255):X2})";
 			Console.WriteLine($"{g.name}: {g.GetComponent<Text>().text}{mark}");
 		}
 		Console.WriteLine("buttons: " + string.Join(" ", Buttons().Where(b => b.Value.button.activeInHierarchy).Select(b => b.Key)));
-		if (Shown(canvas).Any(g => g.name == "swipeIcon")) Console.WriteLine("swipe hint shown");
-		Console.WriteLine("hearts: " + Shown(canvas).Count(g => g.name.StartsWith("heart")));
+		if (shown.Any(g => g.name == "swipeIcon")) Console.WriteLine("swipe hint shown");
+		Console.WriteLine("hearts: " + shown.Count(g => g.name.StartsWith("heart")));
 		var fish = game.torpedo.GetComponent<Player>().getCurrentFish();
 		Console.WriteLine($"fish: {fish.name} at {fish.transform.position}{(fish.GetComponent<Fish>().Started ? ", blinking" : "")}");
 	}

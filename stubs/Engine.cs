@@ -79,13 +79,17 @@ namespace UnityEngine {
 					var (a, b) = (boxes[i], boxes[j]);
 					if (!Overlap(a, b)) continue;
 					if (!touching.Contains((a, b))) {
-						foreach (var m in a.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject });
-						foreach (var m in b.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = a.gameObject });
+						Enter(a, b);
+						Enter(b, a);
 					}
 					// A contact ends when either object is hidden, so showing it again starts a new one.
 					if (Overlap(a, b)) now.Add((a, b));
 				}
 			touching = now;
+		}
+
+		static void Enter(BoxCollider self, BoxCollider other) {
+			foreach (var m in self.gameObject.components.OfType<MonoBehaviour>()) m.Send("OnCollisionEnter", new Collision { gameObject = other.gameObject });
 		}
 
 		static bool Overlap(BoxCollider a, BoxCollider b) {
