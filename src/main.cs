@@ -44,6 +44,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 	private int[] costArr = {0,1500,8000,20000}; 
 	private int[] bonusArr = {0,5,10,15}; 
 	private int[] tops = new int[5];
+	private int[] topsBeforeRun = new int[5];
 	private int activeFishNum;
 	private int starsCollected;
 	/// <summary>
@@ -287,6 +288,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 		contAdsGameButton.SetActive(false);
 		showContAds = true;
 		rewAdsShowed = false;
+		tops.CopyTo(topsBeforeRun, 0);
 	}
 	
 	public void endGame() {
@@ -575,6 +577,9 @@ public class main : MonoBehaviour, IUnityAdsListener {
 	}
 	
 	void makeTops() {
+		// Starts again from the table as it was when the run began, so a second death after a
+		// continue replaces this run's entry instead of adding another.
+		topsBeforeRun.CopyTo(tops, 0);
 		for(int i=0; i<tops.Length;i++) {
 			// D6 pads with zeros, e.g. 1234 becomes 001234; every entry is first reset to the
 			// default color.
@@ -675,8 +680,8 @@ public class main : MonoBehaviour, IUnityAdsListener {
 	//Implement IUnityAdsListener interface methods:
 	public void OnUnityAdsDidError(string message)
 	{
-		// Any ad error ends the run, even if no run is in progress.
-		endGame();
+		// An ad error ends only a run whose fish has no lives left; a live run and the menu go on.
+		if(isDead) endGame();
 		Debug.LogWarning("Ads DidError");
 	}
 	

@@ -298,6 +298,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void AFinishedRewardedAdBringsTheFishBackWithOneLife() {
+		Launch("tops0_v0=5", "tops1_v0=4", "tops2_v0=3", "tops3_v0=2", "tops4_v0=1");
 		Host.Click("start");
 		Host.Run(100);
 		Die();
@@ -311,6 +312,7 @@ public class GameTests : IDisposable {
 		Assert.True(Fish.z > z && Fish.y == -14f);
 		Die();
 		Assert.True(game.endGameButton.activeSelf && !game.contAdsGameButton.activeSelf);
+		Assert.Equal(new[] { "000005", "000004", "000003", "000002" }, game.topsText.Skip(1).Select(Text));
 	}
 
 	[Theory]
@@ -328,6 +330,8 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void DecliningShowsTheEndButtonAndAnAdErrorEndsTheRun() {
 		Host.Click("start");
+		game.OnUnityAdsDidError("banner failed");
+		Assert.True(game.gameUI.activeSelf && !game.startMenu.activeSelf);
 		Die();
 		Host.Click("noad");
 		Assert.True(game.endGameButton.activeSelf && !game.contAdsGameButton.activeSelf);
