@@ -65,7 +65,7 @@ public class InfiniteTerrain : MonoBehaviour {
 	
 	void placeObstacle(float tileZ) {
 		GameObject prefab = obstacles[rnd.Next(0, obstacles.Length)];
-		GameObject go = (GameObject)Instantiate(prefab);
+		GameObject go = Instantiate(prefab);
 		// The tmp_ prefix lets main.removeGenerated clear it at a new run.
 		go.name = "tmp_" + prefab.name;
 		Vector3 pos = prefab.transform.position;

@@ -40,15 +40,15 @@ public class MineBomber : MonoBehaviour {
 		if(isBombTime()) {
 			timer += Time.deltaTime;
 			if(timer > Static.MINEDROP_TIME) {
-				GameObject go = (GameObject)Instantiate(mines[rnd.Next(0, mines.Length)]);
+				GameObject go = Instantiate(mines[rnd.Next(0, mines.Length)]);
 				// The tmp_ prefix lets main.removeGenerated clear these mines between runs.
 				go.name = "tmp_gen_minebomber"+(simpleCounter ++);
 				Vector3 fv = player.transform.position;
 				fv += player.transform.forward * Static.MINEDROP_DISTANCE;
 				fv.y = 5.5f;
 				// Next(-1, 2) picks lane -1, 0 or 1; the z jitter Next(-5, 5) spans -5 to 4.
-				fv.x = (float)(Static.LINE_SIZE * rnd.Next(-1, 2));
-				fv.z += (float)(rnd.Next(-5, 5));
+				fv.x = Static.LINE_SIZE * rnd.Next(-1, 2);
+				fv.z += rnd.Next(-5, 5);
 				go.transform.position = fv;
 				
 				timer = 0;
@@ -58,7 +58,7 @@ public class MineBomber : MonoBehaviour {
 				roll.setStartPos(fv);
 				
 				if(splashparticles!=null) {
-					GameObject splash = (GameObject)Instantiate(splashparticles);
+					GameObject splash = Instantiate(splashparticles);
 					splash.transform.parent = go.transform;
 					splash.transform.position = Vector3.zero;
 					splash.transform.localPosition = Vector3.zero;

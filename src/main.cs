@@ -475,7 +475,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 			torpedo.transform.Translate(Vector3.forward * playerSpeed * Time.deltaTime);
 			// Lanes sit at curLine * LINE_SIZE on x; the Lerp eases toward that value each step
 			// rather than snapping.
-			float newX = (float)curLine * Static.LINE_SIZE;
+			float newX = curLine * Static.LINE_SIZE;
 			Vector3 fv = torpedo.transform.position;
 			if(Mathf.Abs(torpedo.transform.position.x - newX) != 0)	{
 				fv.x = newX;		
