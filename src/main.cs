@@ -114,7 +114,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 		activeFishNum = PlayerPrefs.GetInt("activeFishNum_v"+saveVer , 0);
 		starsCollected =  PlayerPrefs.GetInt("starsCollected_v"+saveVer, 0);
 		for(int i=0; i<ownedFishesArr.Length; i++) {
-			ownedFishesArr[i] =  PlayerPrefs.GetInt("ownedFishesArr" + i+"_v"+saveVer, 0) == 1 ? true : false;
+			ownedFishesArr[i] =  PlayerPrefs.GetInt("ownedFishesArr" + i+"_v"+saveVer, 0) == 1;
 		}
 		// Fish 0 must always be owned, because a fresh install reads false for every fish and the
 		// player needs one to start with.
@@ -153,7 +153,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 		addCollectedStars(0);
 		
 		nextFishButton.SetActive(selFishNum < maxFishes - 1);
-		prevFishButton.SetActive(selFishNum==0 ? false : true);
+		prevFishButton.SetActive(selFishNum != 0);
 		
 		StartCoroutine(ShowBannerWhenReady());
 	}
@@ -191,7 +191,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 		}
 		// Button visibility is recomputed even when the index did not move, so the buttons stay
 		// correct after any call.
-		prevFishButton.SetActive(selFishNum==0 ? false : true);
+		prevFishButton.SetActive(selFishNum != 0);
 		nextFishButton.SetActive(selFishNum < maxFishes - 1);
 	}
 
@@ -206,7 +206,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 			activeFishNum = selFishNum;
 			Save();
 		}
-		prevFishButton.SetActive(selFishNum==0 ? false : true);
+		prevFishButton.SetActive(selFishNum != 0);
 		nextFishButton.SetActive(selFishNum < maxFishes - 1);
 	}
 	
