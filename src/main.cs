@@ -294,10 +294,9 @@ public class main : MonoBehaviour, IUnityAdsListener {
 	public void endGame() {
 		// One bonus star per 20 distance units plus stars picked up during the run.
 		int starsBonus = player.getInGameScore() + player.getDistance() / 20;
-		// mMinVelocity is 100 here, so this adds bonusArr percent: 200 base stars with a 15 bonus
-		// gives 200 + (int)(2 * 15) = 230. The same formula in FixedUpdate produces the total
-		// shown on the end screen.
-		int totalStars = starsBonus + (int)(starsBonus / mMinVelocity * bonusArr[activeFishNum]);
+		// Adds bonusArr percent: 200 base stars with a 15 bonus gives 200 + (int)(2 * 15) = 230.
+		// The same formula in FixedUpdate produces the total shown on the end screen.
+		int totalStars = starsBonus + (int)(starsBonus / 100f * bonusArr[activeFishNum]);
 		addCollectedStars(totalStars);
 		resetPlayer();
 		Static.gameState = Static.STATE_MENU;
@@ -479,7 +478,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 			Vector3 fv = torpedo.transform.position;
 			if(Mathf.Abs(torpedo.transform.position.x - newX) != 0)	{
 				fv.x = newX;		
-				torpedo.transform.position = Vector3.Lerp(torpedo.transform.position, fv, mMinSwipeDist * Time.deltaTime);
+				torpedo.transform.position = Vector3.Lerp(torpedo.transform.position, fv, 10f * Time.deltaTime);
 			}
 			//jump Z
 			if(isJump && jumpDir) {
@@ -545,9 +544,9 @@ public class main : MonoBehaviour, IUnityAdsListener {
 				}
 			}
 		} else if(!isDead) {
-			// With lives left the run resumes at reduced speed, taken from mMinSwipeDist (10).
+			// With lives left the run resumes at reduced speed 10.
 			if(player.getLives() > 0) {
-				playerSpeed = mMinSwipeDist;
+				playerSpeed = 10f;
 				player.continueAfterCollision();
 			} else {
 				isJump = false;
@@ -563,7 +562,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 				finCollected.GetComponent<ToonText>().setText("Stars Collected " + player.getInGameScore());
 				finBonus.GetComponent<ToonText>().setText("Bonus " + bonusArr[activeFishNum] + "%");
 				int starsBonus = player.getInGameScore() + player.getDistance() / 20;
-				int totalStars = starsBonus + (int)(starsBonus / mMinVelocity * bonusArr[activeFishNum]);
+				int totalStars = starsBonus + (int)(starsBonus / 100f * bonusArr[activeFishNum]);
 				finTotal.GetComponent<ToonText>().setText("Total " + totalStars + " Stars");
 				makeTops();
 			}
@@ -644,7 +643,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 				// this run and drops the fish back to swim depth.
 				isDead = false;
 				player.respawnOnce();
-				playerSpeed = mMinSwipeDist;
+				playerSpeed = 10f;
 				contAdsGameButton.SetActive(false);
 				showContAds = false;
 				torpedo.transform.position = new Vector3(torpedo.transform.position.x, PLAYER_Y, torpedo.transform.position.z);
