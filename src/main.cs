@@ -603,8 +603,7 @@ public class main : MonoBehaviour, IUnityAdsListener {
 	}
 	
 	void posCamera() {
-		Vector3 pos;
-		pos = new Vector3();
+		Vector3 pos = new Vector3();
 		pos.x = torpedo.transform.position.x;
 		pos.y = -6f;
 		pos.z = torpedo.transform.position.z - 6f;
